@@ -1,0 +1,12 @@
+using Classes;
+
+
+namespace Integration.Fornecedores.Alnetro.Structues
+{
+    public class LoginRequest
+    {
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string UserType { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Classes;
+
+namespace Integration.Fornecedores.Alnetro.Structues
+{
+    public class GetLoadMapResponse
+    {
+        public bool Success { get; set; }
+        public string Msg { get; set; }
+        public string LoadMapBase64 { get; set; }
+    }
+}

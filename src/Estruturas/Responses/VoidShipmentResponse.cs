@@ -1,0 +1,15 @@
+using Classes;
+
+namespace Integration.Fornecedores.Alnetro.Structures
+{
+    public class VoidShipmentResponse
+    {
+        public bool Success { get; set; }
+        public string Msg { get; set; }
+        public string Number { get; set; }
+        public string CliientReference { get; set; }
+    }
+
+
+
+}
