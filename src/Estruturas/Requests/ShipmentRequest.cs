@@ -52,4 +52,37 @@ namespace Integration.Fornecedores.Alnetro.Structues
         public string BarCodes { get; set; }
         public string ClientReference { get; set; }
     }
+
+    public class Shipper
+    {
+        public string Name { get; set; }
+        public string Street { get; set; }
+        public string ZipCode { get; set; }
+        public string City { get; set; }
+        public string Country { get; set; }
+        public string Phone { get; set; }
+    }
+
+    public class Remittee
+    {
+        public string Name { get; set; }
+        public string Street { get; set; }
+        public string ZipCode { get; set; }
+        public string City { get; set; }
+        public string Country { get; set; }
+        public string Phone { get; set; }
+    }
+
+    public class Details
+    {
+        public string Description { get; set; }
+        public string PackingType { get; set; }
+        public int Quantity { get; set; }
+        public float Weight { get; set; }
+        public float Volume { get; set; }
+        public int Width { get; set; }
+        public int Length { get; set; }
+        public int Height { get; set; }
+        public float LDM { get; set; }
+    }
 }
