@@ -63,14 +63,8 @@ namespace Integration.Fornecedores.Alnetro.Structues
         public string Phone { get; set; }
     }
 
-    public class Remittee
+    public class Remittee : Shipper
     {
-        public string Name { get; set; }
-        public string Street { get; set; }
-        public string ZipCode { get; set; }
-        public string City { get; set; }
-        public string Country { get; set; }
-        public string Phone { get; set; }
     }
 
     public class Details
