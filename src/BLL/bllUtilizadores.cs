@@ -8,11 +8,12 @@ namespace BLL
 {
     public class bllUtilizadores
     {
-        // Fichas dos utilizadores (sede e filiais), em BLL/Utilizadores.json
+        // Fichas dos utilizadores (sede e filiais), lidas uma vez de BLL/Utilizadores.json
+        private static readonly Dictionary<string, clsUtilizadores> fichas = JsonConvert.DeserializeObject<Dictionary<string, clsUtilizadores>>(
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BLL", "Utilizadores.json")));
+
         public static clsUtilizadores Ficha(string utilizador)
         {
-            var ficheiro = Path.Combine(AppContext.BaseDirectory, "BLL", "Utilizadores.json");
-            var fichas = JsonConvert.DeserializeObject<Dictionary<string, clsUtilizadores>>(File.ReadAllText(ficheiro));
             return fichas[utilizador];
         }
     }
