@@ -21,7 +21,7 @@ namespace NautiApi
     public class Program
     {
         public static readonly Dictionary<string, Guardada> Guardadas = new Dictionary<string, Guardada>();
-        private static readonly HashSet<string> Tokens = new HashSet<string>();
+        private static readonly Dictionary<string, string> Tokens = new Dictionary<string, string>();
         private static int ultimoNumero;
 
         public static void Main(string[] args)
@@ -42,7 +42,7 @@ namespace NautiApi
                     return new LoginResponse { Success = false, Message = "Utilizador ou palavra-passe inválidos" };
 
                 var token = Guid.NewGuid().ToString("N");
-                lock (Guardadas) Tokens.Add(token);
+                lock (Guardadas) Tokens[token] = pedido.Username;
                 return new LoginResponse { Success = true, Login = new Login { User = pedido.Username, Token = token } };
             });
 
@@ -50,8 +50,8 @@ namespace NautiApi
             {
                 lock (Guardadas)
                 {
-                    if (!Tokens.Contains(pedido.Token ?? ""))
-                        return new ShipmentResponse { Success = false, Msg = "Token inválido" };
+                    if (!Valido(pedido.Token, pedido.User))
+                        return new ShipmentResponse { Success = false, Msg = "Token inválido para o utilizador" };
 
                     var expedicoes = pedido.Manifest?.Expeditions ?? new Expeditions[0];
                     if (expedicoes.Length == 0)
@@ -91,8 +91,8 @@ namespace NautiApi
             {
                 lock (Guardadas)
                 {
-                    if (!Tokens.Contains(pedido.Token ?? ""))
-                        return new VoidShipmentResponse { Success = false, Msg = "Token inválido" };
+                    if (!Valido(pedido.Token, pedido.User))
+                        return new VoidShipmentResponse { Success = false, Msg = "Token inválido para o utilizador" };
                     if (pedido.CancelReference == null || !Guardadas.TryGetValue(pedido.CancelReference, out var guardada))
                         return new VoidShipmentResponse { Success = false, Msg = $"Expedição {pedido.CancelReference} não existe" };
                     if (guardada.Status == "ANULADA")
@@ -107,8 +107,8 @@ namespace NautiApi
             {
                 lock (Guardadas)
                 {
-                    if (!Tokens.Contains(pedido.Token ?? ""))
-                        return new ValidateExpeditionsResponse { Success = false, Msg = "Token inválido" };
+                    if (!Valido(pedido.Token, pedido.User))
+                        return new ValidateExpeditionsResponse { Success = false, Msg = "Token inválido para o utilizador" };
 
                     var numeros = pedido.Expeditions ?? new List<string>();
                     var desconhecidas = numeros.Where(n => n == null || !Guardadas.ContainsKey(n) || Guardadas[n].Status == "ANULADA").ToList();
@@ -125,9 +125,9 @@ namespace NautiApi
             {
                 lock (Guardadas)
                 {
-                    var tokenValido = Tokens.Contains(pedido.Token ?? "");
+                    var tokenValido = Valido(pedido.Token, pedido.User);
                     var resultados = (pedido.Reserves ?? new List<string>()).Select(n =>
-                        !tokenValido ? new Results { Requested = n, Success = false, Msg = "Token inválido" }
+                        !tokenValido ? new Results { Requested = n, Success = false, Msg = "Token inválido para o utilizador" }
                         : n == null || !Guardadas.TryGetValue(n, out var guardada) ? new Results { Requested = n, Success = false, Msg = $"Expedição {n} não existe" }
                         : new Results { Requested = n, Success = true, Status = guardada.Status, trackTrace = guardada.Eventos.ToList() }).ToList();
 
@@ -137,6 +137,9 @@ namespace NautiApi
 
             return app;
         }
+
+        // O token só vale para o utilizador que fez o login.
+        private static bool Valido(string token, string user) => Tokens.TryGetValue(token ?? "", out var dono) && dono == user;
 
         private static void Registar(Guardada guardada, string estado, string descricao)
         {

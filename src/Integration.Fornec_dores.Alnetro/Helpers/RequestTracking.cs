@@ -46,7 +46,7 @@ namespace Integration.Fornecedores.Alnetro
 
                 var objTrackingRequest = new TrackingRequest
                 {
-                    User = "YOUR_USER_ID",
+                    User = username,
                     Token = token,
                     Reserves = awbs
                 };

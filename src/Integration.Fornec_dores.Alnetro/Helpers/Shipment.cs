@@ -304,7 +304,7 @@ namespace Integration.Fornecedores.Alnetro
 
                 var shipment = new ShipmentRequest
                 {
-                    User = "YOUR_USER_ID",
+                    User = username,
                     Token = token,
                     Manifest = new Manifest
                     {
@@ -364,7 +364,7 @@ namespace Integration.Fornecedores.Alnetro
 
                     var objExpDelete = new VoidShipmentRequest
                     {
-                        User = "YOUR_USER_ID",
+                        User = username,
                         Token = token,
                         CancelReference = N_Carta_Porte_Ext,
                     };
@@ -412,7 +412,7 @@ namespace Integration.Fornecedores.Alnetro
 
                 var validateExpRequest = new ValidateExpeditionsRequest
                 {
-                    User = "YOUR_USER_ID",
+                    User = username,
                     Token = token,
                     Expeditions = awbs
                 };
