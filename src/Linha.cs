@@ -1,5 +1,4 @@
 using Integration.Fornecedores.Alnetro.Structures;
-using Integration.Fornecedores.Alnetro.Structues;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Classes;
@@ -7,18 +6,8 @@ using BLL;
 using Transportes.Global.Common;
 using System.IO.Compression;
 using System.Text.Json;
-using static Integration.Fornecedores.Alnetro.Structues.GetLoadMapRequest;
-using Integration.Fornecedores.Alnetro.Structures;
+using static Integration.Fornecedores.Alnetro.Structures.GetLoadMapRequest;
 using Integration.Fornecedores.ExportITask;
-using Classes;
-using BLL;
-using System.Net.Http;
-using Newtonsoft.Json;
-using Integration.Fornecedores.ExportITask;
-using Integration.Fornecedores.Alnetro.Structures;
-using Integration.Fornecedores.Alnetro.Structues;
-using Newtonsoft.Json;
-using System.Net.Http;
 
 namespace Integration.Fornecedores.Alnetro
 {

@@ -8,7 +8,7 @@ using Classes;
 using Integration.Fornecedores.Alnetro.Structures;
 using Newtonsoft.Json;
 using System.Text.Json;
-using static Integration.Fornecedores.Alnetro.Structues.GetLoadMapRequest;
+using static Integration.Fornecedores.Alnetro.Structures.GetLoadMapRequest;
 using System.Net.Http.Headers;
 using Transportes.Global.Common;
 using System.Globalization;

@@ -1,5 +1,5 @@
 using Classes;
-using Integration.Fornecedores.Alnetro.Structues;
+using Integration.Fornecedores.Alnetro.Structures;
 using BLL;
 using Newtonsoft.Json;
 using System;
@@ -13,10 +13,8 @@ using System.Configuration;
 using Transportes.Global.Common;
 using System.Net.Http.Headers;
 using Integration.Fornecedores.ExportITask;
-using Integration.Fornecedores.Alnetro.Structures;
 using System.Xml;
 using Formatting = System.Xml.Formatting;
-using Integration.Fornecedores.Alnetro.Structues;
 using System.Text.Json;
 
 namespace Integration.Fornecedores.Alnetro

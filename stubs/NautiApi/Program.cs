@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Integration.Fornecedores.Alnetro.Structues;
 using Integration.Fornecedores.Alnetro.Structures;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;

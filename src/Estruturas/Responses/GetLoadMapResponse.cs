@@ -1,6 +1,6 @@
 using Classes;
 
-namespace Integration.Fornecedores.Alnetro.Structues
+namespace Integration.Fornecedores.Alnetro.Structures
 {
     public class GetLoadMapResponse
     {

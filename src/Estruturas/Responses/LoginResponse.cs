@@ -1,7 +1,7 @@
 using System;
 using Classes;
 
-namespace Integration.Fornecedores.Alnetro.Structues
+namespace Integration.Fornecedores.Alnetro.Structures
 {
     public class LoginResponse
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Integration.Fornecedores.Alnetro.Structues
+namespace Integration.Fornecedores.Alnetro.Structures
 {
     public class ShipmentResponse
     {

@@ -6,7 +6,7 @@ using Integration.Fornecedores.ExportITask;
 using Transportes.Global.Common;
 using System.Net.Http;
 using System.Configuration;
-using Integration.Fornecedores.Alnetro.Structues;
+using Integration.Fornecedores.Alnetro.Structures;
 using Newtonsoft.Json;
 using System.Text;
 using System;
