@@ -39,8 +39,7 @@ namespace Integration.Fornecedores.Alnetro
 
                 CPs.ForEach(cp =>
                 {
-                    string nCp = cp.Substring(8, 9);
-                    awbs.Add(nCp);
+                    awbs.Add(cp.Substring(8, 9));
 
                 });
 
@@ -84,12 +83,11 @@ namespace Integration.Fornecedores.Alnetro
                                
                                     foreach (var barCode in trackTrace.BarCodes)
                                 {                                    
-                                    var nVolume = Estados_Pacotes.Count;
                                     var estadoPacote = new Carta_Porte_Estado_Pacote()
                                     {
                                         Carta_Porte = barCode,
                                         Estado = trackTrace.Event + "_" + trackTrace.Warehouse,
-                                        ID_Volume = nVolume.ToString()
+                                        ID_Volume = Estados_Pacotes.Count.ToString()
                                     };
 
                                     Estados_Pacotes.Add(estadoPacote);

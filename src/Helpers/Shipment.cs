@@ -56,7 +56,7 @@ namespace Integration.Fornecedores.Alnetro
 
             var strResponse = response.Content.ReadAsStringAsync().ConfigureAwait(false).GetAwaiter().GetResult();
 
-            var obj = JsonConvert.DeserializeObject<LoginResponse>(strResponse.ToString());
+            var obj = JsonConvert.DeserializeObject<LoginResponse>(strResponse);
 
             if (obj == null)
             {
@@ -64,8 +64,7 @@ namespace Integration.Fornecedores.Alnetro
             }
             else if (!obj.Success)
             {
-                var objError = JsonConvert.DeserializeObject<LoginResponse>(strResponse.ToString());
-                throw new Exception(objError.Message);
+                throw new Exception(obj.Message);
             }
 
             return obj.Login.Token;
@@ -283,9 +282,7 @@ namespace Integration.Fornecedores.Alnetro
 
             expedition.Details = det.ToArray();
 
-            List<Expeditions> lst = new List<Expeditions>() { expedition };
-
-            return lst;
+            return new List<Expeditions>() { expedition };
 
         }
 
@@ -317,13 +314,13 @@ namespace Integration.Fornecedores.Alnetro
 
                 var objexpStr = JsonConvert.SerializeObject(shipment);
                 //Cria o conteudo para o pedido POST    
-                var requestContent = new StringContent(objexpStr.ToString(), Encoding.UTF8, "application/json");
+                var requestContent = new StringContent(objexpStr, Encoding.UTF8, "application/json");
 
                 HttpResponseMessage response = client.PostAsync(NAUTIURL, requestContent).ConfigureAwait(false).GetAwaiter().GetResult();
 
                 var strResponse = response.Content.ReadAsStringAsync().ConfigureAwait(false).GetAwaiter().GetResult();
 
-                var obj = JsonConvert.DeserializeObject<ShipmentResponse>(strResponse.ToString());
+                var obj = JsonConvert.DeserializeObject<ShipmentResponse>(strResponse);
 
                 if (obj.Success)
                 {
@@ -369,13 +366,13 @@ namespace Integration.Fornecedores.Alnetro
 
                     var objexpStr = JsonConvert.SerializeObject(objExpDelete);
                     //Cria o conteudo para o pedido POST    
-                    var requestContent = new StringContent(objexpStr.ToString(), Encoding.UTF8, "application/json");
+                    var requestContent = new StringContent(objexpStr, Encoding.UTF8, "application/json");
 
                     HttpResponseMessage response = client.PostAsync(NAUTIURL_Void, requestContent).ConfigureAwait(false).GetAwaiter().GetResult();
 
                     var strResponse = response.Content.ReadAsStringAsync().ConfigureAwait(false).GetAwaiter().GetResult();
 
-                    var obj = JsonConvert.DeserializeObject<VoidShipmentResponse>(strResponse.ToString());
+                    var obj = JsonConvert.DeserializeObject<VoidShipmentResponse>(strResponse);
 
                     if (obj.Success)
                     {
@@ -403,8 +400,7 @@ namespace Integration.Fornecedores.Alnetro
                 List<string> awbs = new List<string>();
                 CPs.ForEach(cp =>
                 {
-                    var ex = cp.Num_Carta_Porte_Ext;
-                    awbs.Add(ex);
+                    awbs.Add(cp.Num_Carta_Porte_Ext);
 
                 });
 

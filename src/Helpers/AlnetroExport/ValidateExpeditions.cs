@@ -59,8 +59,7 @@ namespace Integration.Fornecedores.Alnetro
                 CPs.ForEach(cp =>
                 {
 
-                    var ex = cp.Num_Carta_Porte_Ext;
-                    awbs.Add(ex);
+                    awbs.Add(cp.Num_Carta_Porte_Ext);
 
 
                 });
