@@ -13,7 +13,7 @@ namespace Integration.Fornecedores.Alnetro.Structures
 
     public class Login
     {
-        public string UsernName { get; set; }
+        public string Username { get; set; }
         public string DisplayName { get; set; }
         public string User { get; set; }
         public string Type { get; set; }

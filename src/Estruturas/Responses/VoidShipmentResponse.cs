@@ -7,7 +7,7 @@ namespace Integration.Fornecedores.Alnetro.Structures
         public bool Success { get; set; }
         public string Msg { get; set; }
         public string Number { get; set; }
-        public string CliientReference { get; set; }
+        public string ClientReference { get; set; }
     }
 
 
