@@ -24,7 +24,7 @@ namespace Integration.Fornecedores.Alnetro
 
         //URL
         private static string NAUTIURL_Login = ConfigurationManager.AppSettings["Transportes.Integration.Fornecedores.NAUTI.URL_Login"];
-        private static string NAUTIURL = ConfigurationManager.AppSettings["Transportes.Integration.Fornecedores.NAUTI.URL_CreateExpeditions"];
+        private static string NAUTIURL_CreateExpeditions = ConfigurationManager.AppSettings["Transportes.Integration.Fornecedores.NAUTI.URL_CreateExpeditions"];
         private static string NAUTIURL_Void = ConfigurationManager.AppSettings["Transportes.Integration.Fornecedores.NAUTI.URL_Void"];
         private static string NAUTIURL_ValidateExpeditions = ConfigurationManager.AppSettings["Transportes.Integration.Fornecedores.NAUTI.URL_ValidateExpeditions"];
 
@@ -316,7 +316,7 @@ namespace Integration.Fornecedores.Alnetro
                 //Cria o conteudo para o pedido POST    
                 var requestContent = new StringContent(objexpStr, Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(NAUTIURL, requestContent).ConfigureAwait(false).GetAwaiter().GetResult();
+                HttpResponseMessage response = client.PostAsync(NAUTIURL_CreateExpeditions, requestContent).ConfigureAwait(false).GetAwaiter().GetResult();
 
                 var strResponse = response.Content.ReadAsStringAsync().ConfigureAwait(false).GetAwaiter().GetResult();
 
